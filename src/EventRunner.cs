@@ -156,8 +156,8 @@ public class EventRunner : MonoBehaviour {
     }
 
     /// <summary>
-    /// Draws from [0, total). Because the test is &lt;= 0, a draw of 0 always picks index 0 even
-    /// when its weight is 0. A total of 0 makes the draw 0, which gives index 0.
+    /// Draws from [0, total) and picks the index whose share of that range holds the draw, so a
+    /// weight of 0 is never picked. A total of 0 falls through to the last index.
     /// </summary>
     public int WeightedRandom()
     {
@@ -171,7 +171,7 @@ public class EventRunner : MonoBehaviour {
         for (int i = 0; i < eventCount; i++)
         {
             rand -= weightData[i];
-            if (rand <= 0)
+            if (rand < 0)
             {
                 return i;
             }
