@@ -1,0 +1,62 @@
+// Stand-in for the Unity engine, not the engine itself: sound, art and canvas parts. Nothing is
+// rendered or heard; what a sound source plays or stops is written to the log.
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>A named sound asset.</summary>
+    public class AudioClip : Object
+    {
+    }
+
+    /// <summary>A named picture asset.</summary>
+    public class Sprite : Object
+    {
+    }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip;
+    }
+
+    public class Animator : Behaviour
+    {
+        /// <summary>The stand-in's own: the clip that the host gives it in place of an animator controller.</summary>
+        public AnimationClip clip;
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { clip = clip } };
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool loop;
+
+        public void Play() => Debug.Log("[audio] play " + clip?.name + (loop ? " (loop)" : ""));
+
+        public void PlayOneShot(AudioClip clip) => Debug.Log("[audio] sound " + clip?.name);
+
+        public void Stop() => Debug.Log("[audio] stop");
+    }
+
+    public class CanvasGroup : Component
+    {
+        private float alphaValue = 1;
+
+        public float alpha { get => alphaValue; set => alphaValue = Math.Clamp(value, 0, 1); }
+    }
+
+    public class CanvasRenderer : Component
+    {
+        private float alpha = 1;
+
+        public void SetAlpha(float alpha) => this.alpha = alpha;
+
+        public float GetAlpha() => alpha;
+    }
+}
