@@ -28,6 +28,8 @@ public class BackgroundAnimator : MonoBehaviour {
 		EventEngine eventEngine = (EventEngine)args[1];
 		Animator animator = GetComponent<Animator>();
 		animator.enabled = true;
+		// The clip info is empty until the animator has been evaluated in a frame.
+		yield return null;
 
 		yield return new WaitForSeconds(animator.GetCurrentAnimatorClipInfo(0)[0].clip.length*count);
 

@@ -39,13 +39,18 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The scene asked for in the last frame, Start for the scripts that have not started, Update,
+        /// The animators evaluate what the last frame and the input after it left, then the scene
+        /// asked for in the last frame, Start for the scripts that have not started, Update,
         /// the due coroutines, then the objects destroyed in this frame go.
         /// </summary>
         public static void RunFrame()
         {
             frameCount++;
             time = frameCount * FrameStep;
+            foreach (var animator in objects.SelectMany(o => o.components).OfType<Animator>())
+            {
+                animator.evaluated = animator.enabled && animator.gameObject.activeInHierarchy;
+            }
             loading?.Advance();
             if (nextScene != null)
             {
@@ -103,7 +108,7 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, string methodName, object[] args)
         {
             var method = owner.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            var coroutine = new Coroutine { owner = owner, routine = (IEnumerator)method.Invoke(owner, BindingFlags.DoNotWrapExceptions, null, args, null) };
+            var coroutine = new Coroutine { owner = owner, methodName = methodName, routine = (IEnumerator)method.Invoke(owner, BindingFlags.DoNotWrapExceptions, null, args, null) };
             coroutines.Add(coroutine);
             Step(coroutine);
             return coroutine;
@@ -171,6 +176,7 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
+        internal string methodName;
         internal IEnumerator routine;
         internal int afterFrame;
         internal double resumeAt;

@@ -28,8 +28,11 @@ namespace UnityEngine
     {
         /// <summary>The stand-in's own: the clip that the host gives it in place of an animator controller.</summary>
         public AnimationClip clip;
+        internal bool evaluated;
 
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { clip = clip } };
+        /// <summary>Empty until the animator has been evaluated in a frame since it was enabled.</summary>
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+            => evaluated && enabled ? new[] { new AnimatorClipInfo { clip = clip } } : new AnimatorClipInfo[0];
     }
 
     public class AudioSource : Behaviour
