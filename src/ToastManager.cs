@@ -26,6 +26,7 @@ public class ToastManager : MonoBehaviour
     public void ShowToast(string message)
     {
         toast.GetComponent<Toast>().SetToastText(message);  // 메세지 변경
+        StopCoroutine("ToastCoroutine");  // an earlier request no longer hides this one early
         StartCoroutine("ToastCoroutine");
     }
 

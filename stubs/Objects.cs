@@ -157,6 +157,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value) => Host.StartCoroutine(this, methodName, new[] { value });
 
+        public void StopCoroutine(string methodName) => Host.coroutines.RemoveAll(c => ReferenceEquals(c.owner, this) && c.methodName == methodName);
+
         internal override Component CopyTo(GameObject owner)
         {
             var copy = (MonoBehaviour)base.CopyTo(owner);
