@@ -39,8 +39,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The animators evaluate what the last frame and the input after it left, then the scene
-        /// asked for in the last frame, Start for the scripts that have not started, Update,
+        /// The animators are evaluated for the last frame and the input typed after it, then the
+        /// scene asked for in the last frame, Start for the scripts that have not started, Update,
         /// the due coroutines, then the objects destroyed in this frame go.
         /// </summary>
         public static void RunFrame()
