@@ -338,7 +338,7 @@ public class EventEngine : MonoBehaviour {
                 {
                     // The step is scaled and truncated toward zero, then clamped at 0 with no
                     // upper bound. For example, -5 at scale 1.0 on a score of 3 gives 0.
-                    gameData.favorability += (int)((float)entities[currentEntityIndex].intArg0 * gameData.amountScale);
+                    gameData.favorability += (int)(entities[currentEntityIndex].intArg0 * gameData.amountScale);
                     if(gameData.favorability < 0)
                     {
                         gameData.favorability = 0;

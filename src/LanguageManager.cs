@@ -61,7 +61,7 @@ public class LanguageManager : MonoBehaviour {
 		LanguageSet newLang;
 		newLang = new LanguageSet();
 		newLang.key = key;
-		newLang.data = new string[4];
+		newLang.data = new string[(int)Language.LanguageCount];
 		newLang.data[(int)Language.Korean] = kr;
 		newLang.data[(int)Language.Japanese] = jp;
 		newLang.data[(int)Language.Chinese] = cn;
