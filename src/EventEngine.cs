@@ -261,8 +261,8 @@ public class EventEngine : MonoBehaviour {
 
                         // Copied into locals so that each listener captures this iteration's
                         // values rather than the shared loop variable.
-                        int param0 = currentEntityIndex;
-                        int param1 = i;
+                        int choiceEntityIndex = currentEntityIndex;
+                        int choice = i;
 
                         if (i == 0)
                         {
@@ -302,7 +302,7 @@ public class EventEngine : MonoBehaviour {
                             }
                         }
 
-                        button.GetComponent<Button>().onClick.AddListener(() => { OnChoice(param0, param1); });
+                        button.GetComponent<Button>().onClick.AddListener(() => { OnChoice(choiceEntityIndex, choice); });
                     }
                     bStop = true;
                 }
